@@ -1,4 +1,4 @@
-namespace Braravik.Common.Models.Engine.Models
+namespace Braravik.Common.Models.Engine.Models.BarcodeFormats
 {
     /// <summary>
     /// Fields default to false; SetDefaults enables all four formats.
