@@ -66,13 +66,17 @@ namespace Braravik.Desktop
                     services.AddSingleton<IDocumentService, DocumentService>();
                     services.AddSingleton<IFileDownloadService, FileDownloadService>();
 
-                    // API client: staging when use-staging.txt sits next to the executable, production otherwise.
+                    // API client: the CaptureServiceUrl setting when given; else staging when
+                    // use-staging.txt sits next to the executable, production otherwise.
+                    var captureServiceUrl = context.Configuration["CaptureServiceUrl"];
                     services.AddHttpClient<ICloudCaptureApi, CloudCaptureApi>(client =>
                     {
                         // The configure callback runs whenever a client is created, so the marker
                         // file is checked each time rather than once at startup.
                         var staging = File.Exists(Path.Combine(AppContext.BaseDirectory, "use-staging.txt"));
-                        client.BaseAddress = staging
+                        client.BaseAddress = !string.IsNullOrWhiteSpace(captureServiceUrl)
+                            ? new Uri(captureServiceUrl.TrimEnd('/') + "/")
+                            : staging
                             ? new Uri("https://login-staging.capture-service.example/")
                             : new Uri("https://login.capture-service.example/");
                         // This replaces HttpClient's default 100 second timeout.

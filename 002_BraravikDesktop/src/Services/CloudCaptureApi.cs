@@ -1,4 +1,3 @@
-using Braravik.Desktop.Config;
 using Braravik.Desktop.Dto;
 using Braravik.Desktop.Models;
 using Braravik.Desktop.Storage;
@@ -116,7 +115,7 @@ public class CloudCaptureApi : ICloudCaptureApi
         if (!response.IsSuccessStatusCode)
             return null;
 
-        var tokens = await response.Content.ReadFromJsonAsync<SessionToken>(_jsonOptions, ct);
+        var tokens = await response.Content.ReadFromJsonAsync<RefreshTokenDto>(_jsonOptions, ct);
         if (tokens == null)
             return null;
         // ✅ CAPTURE TOKEN

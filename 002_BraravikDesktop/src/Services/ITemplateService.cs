@@ -11,5 +11,5 @@ public interface ITemplateService
     /// <summary>
     /// Looked up by template id; the list may be empty.
     /// </summary>
-    Task<IReadOnlyList<Question>> GetTemplateQuestionsAsync(string templateId, CancellationToken ct = default);
+    Task<IReadOnlyList<QuestionModel>> GetTemplateQuestionsAsync(string templateId, CancellationToken ct = default);
 }

@@ -23,7 +23,7 @@ public class TemplateService : ITemplateService
     /// <summary>
     /// Always returns null after fetching tokens.
     /// </summary>
-    public async Task<IReadOnlyList<Question>> GetTemplateQuestionsAsync(string templateId, CancellationToken ct = default)
+    public async Task<IReadOnlyList<QuestionModel>> GetTemplateQuestionsAsync(string templateId, CancellationToken ct = default)
     {
         await GetAccessTokenAsync(ct);
         return null;

@@ -17,7 +17,7 @@ namespace Braravik.Desktop.ViewModels
         public string AppVersion => $"v{Assembly.GetExecutingAssembly().GetName().Version}";
 
         public ObservableCollection<WorkFlowResponse> Templates { get; } = new();
-        public ObservableCollection<Question> Questions { get; } = new();
+        public ObservableCollection<QuestionModel> Questions { get; } = new();
 
         public ObservableCollection<string> Files { get; } = new();
 

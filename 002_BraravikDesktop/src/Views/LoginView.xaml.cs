@@ -2,6 +2,7 @@ using System;
 using System.Web;
 using System.Windows;
 using System.Windows.Controls;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Web.WebView2.Core;
 using Braravik.Desktop.ViewModels;
@@ -58,11 +59,14 @@ namespace Braravik.Desktop.Views
             AzureOverlay.Visibility = Visibility.Visible;
             AzureLoadingPanel.Visibility = Visibility.Visible;
 
-            // Uses the same marker-file rule as the API client's base address in App.
+            // Uses the same setting and marker-file rule as the API client's base address in App.
             var staging = System.IO.File.Exists(System.IO.Path.Combine(AppContext.BaseDirectory, "use-staging.txt"));
             var azureBaseUrl = "https://login.capture-service.example";
             if (staging)
                 azureBaseUrl = "https://login-staging.capture-service.example";
+            var captureServiceUrl = App.AppHost.Services.GetRequiredService<IConfiguration>()["CaptureServiceUrl"];
+            if (!string.IsNullOrWhiteSpace(captureServiceUrl))
+                azureBaseUrl = captureServiceUrl.TrimEnd('/');
 
             AzureWebView.Source = new Uri(azureBaseUrl + "/azure-auth/login");
         }
