@@ -1,5 +1,6 @@
 using Braravik.Desktop.ViewModels;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Braravik.Desktop.Services
@@ -28,5 +29,10 @@ namespace Braravik.Desktop.Services
         Task SaveWatchersAsync();
 
         Task LoadPersistedWatchersAsync();
+
+        /// <summary>
+        /// The rules now mapped, enabled or not.
+        /// </summary>
+        IEnumerable<AutomationRuleViewModel> GetRules();
     }
 }

@@ -167,6 +167,8 @@ namespace Braravik.Desktop.Services
                 Console.WriteLine("[Watcher] Failed to load configuration: " + ex.Message);
             }
         }
+
+        public IEnumerable<AutomationRuleViewModel> GetRules() => _map.Values.Select(x => x.Rule).ToList();
         #endregion
 
         #region Internal Logic
