@@ -1,5 +1,6 @@
 using Braravik.Desktop.Models;
 using Braravik.Desktop.Services;
+using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
 using System.Collections.ObjectModel;

@@ -30,6 +30,13 @@ namespace Braravik.Desktop.Views
                 // PasswordBox.Password is not bindable, so each change is copied into the view
                 // model by hand.
                 PasswordBox.PasswordChanged += (_, __) => vm.Password = PasswordBox.Password;
+                // A remembered password arrives from the view model; the box shows it.
+                PasswordBox.Password = vm.Password;
+                vm.PropertyChanged += (_, args) =>
+                {
+                    if (args.PropertyName == nameof(vm.Password) && PasswordBox.Password != vm.Password)
+                        PasswordBox.Password = vm.Password;
+                };
             }
             // Not awaited: it returns at its first await, and _webViewInitialized stays false
             // until the core is ready. OnAzureLoginClick checks that flag.
