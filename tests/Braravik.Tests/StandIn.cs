@@ -31,6 +31,7 @@ public static class StandIn
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(RunFolder, "config")).FullName);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(RunFolder, "data")).FullName);
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { Directory.Delete(RunFolder, true); } catch (IOException) { } };
     }
 
     private static Uri Start()
