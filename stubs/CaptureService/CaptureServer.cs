@@ -80,10 +80,14 @@ public static class CaptureServer
         IEnumerable<(string Folder, StoredDocument Document)> Visible(StandInUser caller, bool allUsers) =>
             Documents().Where(d => (allUsers && caller.Role != "User") || d.Document.UserName == caller.Email);
 
-        (string Folder, StoredDocument Document)? Find(StandInUser caller, DocumentRow row) =>
-            Visible(caller, true).Cast<(string, StoredDocument)?>().FirstOrDefault(d =>
-                d!.Value.Item2.FileName == row.FileName && d.Value.Item2.UserName == row.UserName
-                && d.Value.Item2.TemplateName == row.TemplateName && d.Value.Item2.DateTime == row.DateTime);
+        (string Folder, StoredDocument Document)? Find(StandInUser caller, DocumentRow row)
+        {
+            foreach (var d in Visible(caller, true))
+                if (d.Document.FileName == row.FileName && d.Document.UserName == row.UserName
+                    && d.Document.TemplateName == row.TemplateName && d.Document.DateTime == row.DateTime)
+                    return d;
+            return null;
+        }
 
         app.MapPost("api/auth/public/login", (LoginRequest body, HttpContext ctx) =>
         {
