@@ -108,7 +108,6 @@ public static class CaptureServer
         {
             if (!refreshTokens.TryGetValue(body.RefreshToken ?? "", out var issued) || issued.AccessToken != body.AccessToken)
                 return Results.Unauthorized();
-            refreshTokens.TryRemove(body.RefreshToken!, out _);
             accessTokens.TryRemove(issued.AccessToken, out _);
             return Results.Ok(Issue(issued.User));
         });

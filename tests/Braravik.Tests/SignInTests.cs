@@ -65,26 +65,33 @@ public class SignInTests
     }
 
     [Fact]
-    public async Task Stored_expired_tokens_are_refreshed_at_start_and_used()
+    public async Task Stored_expired_tokens_are_refreshed_at_each_start_and_used()
     {
         var stored = await StandIn.Join().Api.LoginAsync(StandIn.UserEmail, StandIn.UserPassword);
-        var oldToken = stored.Token;
-        stored.ExpiresAt = DateTimeOffset.Now.AddMinutes(-20);
 
-        var client = StandIn.Join();
-        client.Tokens.Saved = stored;
-        var vm = Login(client);
-        var signedIn = new TaskCompletionSource();
-        vm.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(vm.IsAuthenticated)) signedIn.TrySetResult(); };
+        // The client saves the pair once and refreshes with that same stored pair at every start.
+        for (var start = 0; start < 2; start++)
+        {
+            var client = StandIn.Join();
+            client.Tokens.Saved = new AuthTokens
+            {
+                Token = stored.Token,
+                TokenRefresh = stored.TokenRefresh,
+                ExpiresAt = DateTimeOffset.Now.AddMinutes(-20)
+            };
+            var vm = Login(client);
+            var signedIn = new TaskCompletionSource();
+            vm.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(vm.IsAuthenticated)) signedIn.TrySetResult(); };
 
-        await signedIn.Task.WaitAsync(TimeSpan.FromSeconds(15));
-        Assert.True(vm.IsAuthenticated);
-        var tokens = await client.Auth.GetTokensAsync();
-        Assert.NotNull(tokens);
-        Assert.NotEqual(oldToken, tokens!.Token);
-        Assert.NotEmpty(await client.Templates.GetTemplatesAsync());
-        // The refresh retired the old pair.
-        Assert.Empty(await client.Api.GetTemplatesAsync(oldToken));
+            await signedIn.Task.WaitAsync(TimeSpan.FromSeconds(15));
+            Assert.True(vm.IsAuthenticated);
+            var tokens = await client.Auth.GetTokensAsync();
+            Assert.NotNull(tokens);
+            Assert.NotEqual(stored.Token, tokens!.Token);
+            Assert.NotEmpty(await client.Templates.GetTemplatesAsync());
+            // The refresh retired the old access token.
+            Assert.Empty(await client.Api.GetTemplatesAsync(stored.Token));
+        }
     }
 
     [Fact]
