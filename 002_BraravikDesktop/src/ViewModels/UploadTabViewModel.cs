@@ -176,6 +176,7 @@ public class UploadTabViewModel : BaseViewModel
                 try
                 {
                     var items = await _picklistService.GetItemsAsync(q.PicklistId);
+                    q.PicklistItems.Clear();
                     foreach (var v in items)
                         q.PicklistItems.Add(v);
                 }
