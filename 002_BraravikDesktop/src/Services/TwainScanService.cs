@@ -154,8 +154,8 @@ namespace Braravik.Desktop.Services
 
                                         // ✅ تحويل أبعاد الصورة بالبكسل إلى وحدات PDF (Point)
                                         double ratio = Math.Min(
-                                            (page.Width / xImg.PixelWidth * 72 / xImg.HorizontalResolution),
-                                            (page.Height / xImg.PixelHeight * 72 / xImg.VerticalResolution)
+                                            (page.Width / (xImg.PixelWidth * 72 / xImg.HorizontalResolution)),
+                                            (page.Height / (xImg.PixelHeight * 72 / xImg.VerticalResolution))
                                         );
 
                                         // Pixels * 72 / dpi gives points. The ratio scales the
