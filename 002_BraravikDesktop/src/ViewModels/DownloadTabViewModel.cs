@@ -501,6 +501,7 @@ namespace Braravik.Desktop.ViewModels
 
                 // Cleared before the await so the list empties while the request runs.
                 Documents.Clear();
+                SelectAll = false;
 
                 var docs = await _documentService.GetAvailableDocumentsAsync(AllUsers);
                 foreach (var d in docs)
@@ -558,7 +559,7 @@ namespace Braravik.Desktop.ViewModels
                 return false;
 
             // --- Filter by To date (inclusive end of day) ---
-            if (FilterEndDate.HasValue && doc.DateTime >= FilterEndDate.Value)
+            if (FilterEndDate.HasValue && doc.DateTime >= FilterEndDate.Value.Date.AddDays(1))
                 return false;
 
             return true;
