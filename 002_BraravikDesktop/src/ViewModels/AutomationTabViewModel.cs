@@ -63,11 +63,18 @@ namespace Braravik.Desktop.ViewModels
             await LoadAutomationRulesAsync();
         }
 
+        /// <summary>
+        /// Clearing the list makes the template list write null into the shown rule, so each
+        /// rule's template is noted first and pointed at the reloaded template of the same id.
+        /// </summary>
         public async Task LoadTemplatesAsync()
         {
+            var kept = AutomationRules.Select(r => (Rule: r, Template: r.SelectedTemplate)).ToList();
             Templates.Clear();
             foreach (var t in await _templateService.GetTemplatesAsync())
                 Templates.Add(t);
+            foreach (var (rule, template) in kept)
+                rule.SelectedTemplate = Templates.FirstOrDefault(t => t.Id == template?.Id) ?? template;
         }
 
         /// <summary>
