@@ -11,7 +11,7 @@ namespace Braravik.Desktop.Views
 {
     public partial class LoginView : UserControl
     {
-        private Microsoft.Web.WebView2.Wpf.WebView2 AzureWebView = null!;
+        private Microsoft.Web.WebView2.Wpf.WebView2CompositionControl AzureWebView = null!;
         private bool _webViewInitialized;
 
         public LoginView()
@@ -91,7 +91,7 @@ namespace Braravik.Desktop.Views
                 // Create environment with user data folder
                 var environment = await Microsoft.Web.WebView2.Core.CoreWebView2Environment.CreateAsync(null, userDataFolder);
 
-                AzureWebView = new Microsoft.Web.WebView2.Wpf.WebView2();
+                AzureWebView = new Microsoft.Web.WebView2.Wpf.WebView2CompositionControl();
 
                 AzureWebView.NavigationStarting += AzureWebView_NavigationStarting;
                 AzureWebView.NavigationCompleted += AzureWebView_NavigationCompleted;
