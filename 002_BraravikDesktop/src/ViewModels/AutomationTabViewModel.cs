@@ -74,8 +74,15 @@ namespace Braravik.Desktop.ViewModels
             foreach (var t in await _templateService.GetTemplatesAsync())
                 Templates.Add(t);
             foreach (var (rule, template) in kept)
-                rule.SelectedTemplate = Templates.FirstOrDefault(t => t.Id == template?.Id) ?? template;
+                rule.SelectedTemplate = ListedTemplate(template);
         }
+
+        /// <summary>
+        /// The listed template with the same id, so the template list shows it as selected; the
+        /// template itself when none is listed.
+        /// </summary>
+        private WorkFlowResponse? ListedTemplate(WorkFlowResponse? template) =>
+            Templates.FirstOrDefault(t => t.Id == template?.Id) ?? template;
 
         /// <summary>
         /// The rules saved before are mapped, and so started, the first time only; after that the
@@ -94,7 +101,7 @@ namespace Braravik.Desktop.ViewModels
             AutomationRules.Clear();
             foreach (var rule in _watcherService.GetRules())
             {
-                rule.SelectedTemplate = Templates.FirstOrDefault(t => t.Id == rule.SelectedTemplate?.Id) ?? rule.SelectedTemplate;
+                rule.SelectedTemplate = ListedTemplate(rule.SelectedTemplate);
                 AutomationRules.Add(rule);
             }
             SelectedAutomationRule = AutomationRules.FirstOrDefault(r => r.Guid == selectedGuid) ?? AutomationRules.FirstOrDefault();
