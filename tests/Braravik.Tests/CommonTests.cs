@@ -1,8 +1,11 @@
+using System.ComponentModel;
 using System.Net;
+using System.Reflection;
 using System.Runtime.Loader;
 using Braravik.Common.Constants;
 using Braravik.Common.Helpers;
 using Braravik.Common.Models;
+using Braravik.Common.Models.Engine.Models;
 using Braravik.Core.Models;
 
 namespace Braravik.Tests;
@@ -39,6 +42,14 @@ public class CommonTests
     {
         Assert.Equal("Black & White", ScanSetting.GetDisplayName(ColorMode.COLOUR_BW));
         Assert.Equal("Any", ScanSetting.GetDisplayName(QuestionDataType.Any));
+    }
+
+    [Fact]
+    public void Each_OCR_language_description_names_one_member()
+    {
+        var descriptions = typeof(OcrLanguage).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Select(f => f.GetCustomAttribute<DescriptionAttribute>()!.Description).ToList();
+        Assert.Equal(descriptions.Count, descriptions.Distinct().Count());
     }
 
     [Fact]

@@ -63,10 +63,7 @@ namespace Braravik.Common.Models.Engine.Models
         [System.ComponentModel.Description("Danish")]
         Danish = 17,
 
-        /// <summary>
-        /// Same description as German, so lookups by description cannot tell the two apart.
-        /// </summary>
-        [System.ComponentModel.Description("Deutch")]
+        [System.ComponentModel.Description("Dutch")]
         Dutch = 18,
 
         [System.ComponentModel.Description("Faroese")]

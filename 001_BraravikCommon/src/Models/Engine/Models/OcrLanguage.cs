@@ -124,7 +124,7 @@ namespace Braravik.Common.Models.Engine.Models
         /// <summary>
         /// Dutch.
         /// </summary>
-        [Description("Deutch")]
+        [Description("Dutch")]
         Dutch = 19,
 
         /// <summary>
