@@ -1,4 +1,6 @@
 using System.Text.Json;
+using System.Text.Json.Nodes;
+using Braravik.Desktop.Models;
 using Braravik.Desktop.Services;
 using Braravik.Desktop.ViewModels;
 
@@ -82,7 +84,7 @@ namespace Braravik.Tests
         }
 
         [Fact]
-        public async Task Files_of_unselected_extensions_and_of_disabled_rules_are_left_alone()
+        public async Task Files_of_unselected_extensions_of_disabled_rules_and_that_fail_to_upload_are_left_alone()
         {
             var (tab, _, _) = await TabAsync();
             var template = tab.Templates.First();
@@ -100,9 +102,16 @@ namespace Braravik.Tests
             disabled.SelectedTemplate = template;
             disabled.IsEnabled = false;
             await tab.SaveAndStartSelectedAutomationAsync();
+            tab.AddAutomationRule();
+            var refused = tab.SelectedAutomationRule!;
+            refused.FolderPath = Path.Combine(_folder, "refused");
+            refused.PostAction = "Delete";
+            refused.SelectedTemplate = new WorkFlowResponse { Id = "tpl-missing", Name = "Missing" };
+            await tab.SaveAndStartSelectedAutomationAsync();
 
             var note = StandIn.WriteFile(pdfOnly.FolderPath, $"note-{Guid.NewGuid():N}.txt", "text");
             var ignored = StandIn.WriteFile(disabled.FolderPath, $"off-{Guid.NewGuid():N}.pdf", "pdf");
+            var unsent = StandIn.WriteFile(refused.FolderPath, $"unsent-{Guid.NewGuid():N}.pdf", "pdf");
             var taken = StandIn.WriteFile(pdfOnly.FolderPath, $"taken-{Guid.NewGuid():N}.pdf", "pdf");
 
             // One queue uploads in order, so once the later file is gone the others were passed over.
@@ -110,6 +119,7 @@ namespace Braravik.Tests
             await Task.Delay(500);
             Assert.True(File.Exists(note));
             Assert.True(File.Exists(ignored));
+            Assert.True(File.Exists(unsent));
             Assert.Null(StoredMetadata(Path.GetFileName(note)));
             Assert.Null(StoredMetadata(Path.GetFileName(ignored)));
         }
@@ -151,6 +161,13 @@ namespace Braravik.Tests
             tab.Questions[0].DefaultValue = "ACME";
             await tab.SaveAndStartSelectedAutomationAsync();
             watcher.Dispose();
+            // A rule saved ahead of it whose folder can't be reached no longer holds it back.
+            var saved = JsonNode.Parse(File.ReadAllText(WatchersFile))!.AsArray();
+            var unreachable = saved[0]!.DeepClone();
+            unreachable["Guid"] = Guid.NewGuid().ToString();
+            unreachable["FolderPath"] = Path.Combine(StandIn.WriteFile(_folder, "offline", ""), "inbox");
+            saved.Insert(0, unreachable);
+            File.WriteAllText(WatchersFile, saved.ToJsonString());
 
             var (next, _, _) = await TabAsync();
 

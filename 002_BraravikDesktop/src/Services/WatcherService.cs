@@ -145,8 +145,9 @@ namespace Braravik.Desktop.Services
         }
 
         /// <summary>
-        /// Each rule is remapped and saved again one at a time. The first failure stops the
-        /// remaining rules. Rules with LoadExisting queue their folder's files again on every load.
+        /// Each rule is remapped and saved again one at a time. A rule that fails to map is logged
+        /// and the rest still load. Rules with LoadExisting queue their folder's files again on
+        /// every load.
         /// </summary>
         public async Task LoadPersistedWatchersAsync()
         {
@@ -158,7 +159,10 @@ namespace Braravik.Desktop.Services
                 if (list == null) return;
 
                 foreach (var rule in list)
-                    await MapFolderAsync(rule);
+                {
+                    try { await MapFolderAsync(rule); }
+                    catch (Exception ex) { Console.WriteLine($"[Watcher] Failed to load rule '{rule.Name}': {ex.Message}"); }
+                }
             }
 
 
@@ -270,13 +274,14 @@ namespace Braravik.Desktop.Services
             if (rule.AutoUpload)
             {
 
-                // The post-action runs whatever the upload returns.
-                await _upload.UploadFileAsync(
+                // The post-action runs only after a successful upload; a failed file stays put.
+                if (!await _upload.UploadFileAsync(
                     rule.SelectedTemplate.Id,
                     rule.SelectedTemplate.Name,
                     metadata,
                     file
-                );
+                ))
+                    return;
 
                 // PostAction is compared exactly. Any other value, or Move with a blank MoveTo,
                 // leaves the file in place.
