@@ -1,5 +1,7 @@
+using System.Reflection;
 using System.Web;
 using Braravik.Desktop.Models;
+using Braravik.Desktop.Services;
 using Braravik.Desktop.ViewModels;
 
 namespace Braravik.Tests;
@@ -141,5 +143,45 @@ public class SignInTests
         Assert.True(client.Auth.IsUser);
         Assert.NotEmpty(await client.Templates.GetTemplatesAsync());
         Assert.False(await StandIn.Join().Auth.LoginWithSessionAsync(query["sessionId"]!, null!, query["redirectDomain"]!));
+    }
+}
+
+[CollectionDefinition(nameof(RestartTests), DisableParallelization = true)]
+public class RestartCollection { }
+
+/// <summary>
+/// A restart begins with no service address in the client's static field; clearing it would
+/// break the other tests' calls, so these run alone.
+/// </summary>
+[Collection(nameof(RestartTests))]
+public class RestartTests
+{
+    [Fact]
+    public async Task At_a_restart_the_stored_redirect_IP_serves_when_the_stored_domain_is_blank()
+    {
+        var stored = await StandIn.Join().Api.LoginAsync(StandIn.UserEmail, StandIn.UserPassword);
+        var baseUrl = typeof(CloudCaptureApi).GetField("_baseUrl", BindingFlags.NonPublic | BindingFlags.Static)!;
+        var before = baseUrl.GetValue(null);
+        baseUrl.SetValue(null, null);
+        try
+        {
+            var client = StandIn.Join();
+            client.Tokens.Saved = new AuthTokens
+            {
+                Token = stored!.Token,
+                TokenRefresh = stored.TokenRefresh,
+                RedirectDomain = "",
+                RedirectIp = StandIn.BaseAddress.ToString(),
+                ExpiresAt = DateTimeOffset.Now.AddMinutes(10)
+            };
+            var vm = new LoginViewModel(client.Auth, client.Tokens, client.Credentials);
+
+            Assert.True(await StandIn.WaitForAsync(() => vm.IsAuthenticated));
+            Assert.NotEmpty(await client.Templates.GetTemplatesAsync());
+        }
+        finally
+        {
+            baseUrl.SetValue(null, before);
+        }
     }
 }

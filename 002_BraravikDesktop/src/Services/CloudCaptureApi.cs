@@ -52,8 +52,8 @@ public class CloudCaptureApi : ICloudCaptureApi
         if (string.IsNullOrWhiteSpace(_baseUrl))
         {
             var tokens = await _tokenStore.LoadAsync();
-            // The redirect domain takes precedence over the redirect IP.
-            _baseUrl = tokens?.RedirectDomain ?? tokens?.RedirectIp;
+            // The redirect domain takes precedence over the redirect IP when it is set.
+            _baseUrl = string.IsNullOrEmpty(tokens?.RedirectDomain) ? tokens?.RedirectIp : tokens.RedirectDomain;
 
             if (string.IsNullOrWhiteSpace(_baseUrl))
                 throw new InvalidOperationException("Base URL not found. Please log in again.");
