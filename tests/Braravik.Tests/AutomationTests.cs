@@ -156,8 +156,12 @@ namespace Braravik.Tests
             rule.PostAction = "Move";
             rule.AutoUpload = false;
             rule.Extensions.Single(e => e.Extension == ".tif").IsSelected = true;
+            // Picked while the first one's picklist still loads: only the second's questions stay.
+            rule.SelectedTemplate = tab.Templates.Single(t => t.Id == "tpl-invoices");
             rule.SelectedTemplate = tab.Templates.Single(t => t.Id == "tpl-contracts");
-            Assert.True(await StandIn.WaitForAsync(() => tab.Questions.Count == 2));
+            Assert.True(await StandIn.WaitForAsync(() => tab.Questions.Any(q => q.PicklistItems.Count > 0)));
+            await Task.Delay(500);
+            Assert.Equal(new[] { "Customer", "ContractType" }, tab.Questions.Select(q => q.TagName));
             tab.Questions[0].DefaultValue = "ACME";
             await tab.SaveAndStartSelectedAutomationAsync();
             watcher.Dispose();

@@ -156,11 +156,17 @@ namespace Braravik.Desktop.ViewModels
         }
 
         /// <summary>
+        /// Counts question loads, so a load that a newer one has overtaken stops adding.
+        /// </summary>
+        private int _questionLoads;
+
+        /// <summary>
         /// Copies the selected rule's template questions with the rule's answers, and loads their
         /// picklist choices as the Upload tab does.
         /// </summary>
         private async Task LoadQuestionsAsync()
         {
+            var load = ++_questionLoads;
             Questions.Clear();
             var rule = SelectedAutomationRule;
             if (rule?.SelectedTemplate?.WorkflowQuestions == null)
@@ -187,6 +193,8 @@ namespace Braravik.Desktop.ViewModels
                         Console.WriteLine($"Failed to load picklist {q.PicklistId}: {ex.Message}");
                     }
                 }
+                if (load != _questionLoads)
+                    return;
                 Questions.Add(answer);
             }
         }

@@ -154,14 +154,24 @@ public class UploadTabViewModel : BaseViewModel
             if (Templates.Count > 0)
                 SelectedTemplate = Templates[0];
         }
+        catch (Exception ex)
+        {
+            StatusMessage = "Failed to load templates: " + ex.Message;
+        }
         finally
         {
             IsBusy = false;
         }
     }
 
+    /// <summary>
+    /// Counts question loads, so a load that a newer one has overtaken stops adding.
+    /// </summary>
+    private int _questionLoads;
+
     public async Task LoadQuestionsAsync()
     {
+        var load = ++_questionLoads;
         Questions.Clear();
         Answers.Clear();
 
@@ -187,6 +197,9 @@ public class UploadTabViewModel : BaseViewModel
                     Console.WriteLine($"Failed to load picklist {q.PicklistId}: {ex.Message}");
                 }
             }
+
+            if (load != _questionLoads)
+                return;
 
             // Removing before adding keeps a single handler when the same question object is
             // loaded again after reselecting a template.
