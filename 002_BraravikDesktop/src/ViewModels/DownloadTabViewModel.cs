@@ -384,14 +384,17 @@ namespace Braravik.Desktop.ViewModels
             }
             SaveDownloadedKeys();
 
-            // Documents is bound to the UI, so it must be changed on the dispatcher thread. Unlike
-            // LoadDocumentsAsync, this rebuild ignores the Downloaded toggle.
+            // Documents is bound to the UI, so it must be changed on the dispatcher thread. Like
+            // LoadDocumentsAsync, this rebuild honours the Downloaded toggle; selections are kept.
             Application.Current.Dispatcher.Invoke(() =>
             {
+                var selectedKeys = Documents.Where(x => x.IsSelected).Select(GetKey).ToHashSet();
                 Documents.Clear();
                 foreach (var d in docs)
                 {
                     var key = GetKey(d);
+                    if (!Downloaded && _downloadedKeys.Contains(key))
+                        continue;
                     var copy = new DocumentDownloadModel
                     {
                         FileName = d.FileName,
@@ -399,7 +402,8 @@ namespace Braravik.Desktop.ViewModels
                         TemplateName = d.TemplateName,
                         UserName = d.UserName,
                         DateTime = d.DateTime,
-                        IsDownloaded = _downloadedKeys.Contains(key)
+                        IsDownloaded = _downloadedKeys.Contains(key),
+                        IsSelected = selectedKeys.Contains(key)
                     };
                     Documents.Add(copy);
                 }
@@ -468,11 +472,11 @@ namespace Braravik.Desktop.ViewModels
 
         public async Task InitializeAsync()
         {
-            // Documents load before the downloaded keys, so this first load cannot yet mark or
-            // hide downloaded items.
+            // The downloaded keys are read first, so this first load already marks or hides
+            // downloaded items.
+            LoadDownloadedKeys();
             await LoadDocumentsAsync();
             var settings = App.AppHost.Services.GetRequiredService<ISettingsService>().Current;
-            LoadDownloadedKeys();
 
             AutoRefreshEnabled = settings.AutoDownload;
 
@@ -493,8 +497,14 @@ namespace Braravik.Desktop.ViewModels
             }
         }
 
+        /// <summary>
+        /// Counts document loads, so only the latest one fills the list.
+        /// </summary>
+        private int _documentLoads;
+
         public async Task LoadDocumentsAsync()
         {
+            var load = ++_documentLoads;
             try
             {
                 IsBusy = true;
@@ -504,6 +514,8 @@ namespace Braravik.Desktop.ViewModels
                 SelectAll = false;
 
                 var docs = await _documentService.GetAvailableDocumentsAsync(AllUsers);
+                if (load != _documentLoads)
+                    return;
                 foreach (var d in docs)
                 {
                     var key = GetKey(d);
@@ -530,10 +542,12 @@ namespace Braravik.Desktop.ViewModels
             catch (Exception ex)
             {
                 Console.WriteLine($"Error loading documents: {ex}");
+                StatusMessage = "❌ Error loading documents: " + ex.Message;
             }
             finally
             {
-                IsBusy = false;
+                if (load == _documentLoads)
+                    IsBusy = false;
             }
         }
 
@@ -546,11 +560,10 @@ namespace Braravik.Desktop.ViewModels
             if (!string.IsNullOrWhiteSpace(FilterText))
             {
                 var text = FilterText.ToLowerInvariant();
-                // Assumes FileName, TemplateName and UserName are non-null; a null throws inside
-                // the collection filter.
-                if (!(doc.FileName.ToLowerInvariant().Contains(text) ||
-                      doc.TemplateName.ToLowerInvariant().Contains(text) ||
-                      doc.UserName.ToLowerInvariant().Contains(text)))
+                // A missing FileName, TemplateName or UserName matches no text.
+                if (!(doc.FileName?.ToLowerInvariant().Contains(text) == true ||
+                      doc.TemplateName?.ToLowerInvariant().Contains(text) == true ||
+                      doc.UserName?.ToLowerInvariant().Contains(text) == true))
                     return false;
             }
 
@@ -567,7 +580,8 @@ namespace Braravik.Desktop.ViewModels
 
         public async Task DownloadSelectedAsync()
         {
-            var selected = Documents.Where(d => d.IsSelected).ToList();
+            // Only the selected documents that the filters show.
+            var selected = DocumentsView.Cast<DocumentDownloadModel>().Where(d => d.IsSelected).ToList();
             if (selected.Count == 0)
                 return;
 
