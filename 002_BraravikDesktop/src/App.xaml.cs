@@ -162,9 +162,10 @@ namespace Braravik.Desktop
             [DllImport("user32.dll")] internal static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
         }
 
-        protected override async void OnExit(ExitEventArgs e)
+        protected override void OnExit(ExitEventArgs e)
         {
-            await AppHost.StopAsync();
+            // Waited for here: the process ends once OnExit returns.
+            AppHost.StopAsync().GetAwaiter().GetResult();
             AppHost.Dispose();
             base.OnExit(e);
         }

@@ -32,15 +32,15 @@ public class SettingsService : ISettingsService
         AppSettings? local;
         lock (_lock)
         {
-            // The file read happens outside the lock, so two callers may both read it, and the
-            // last one to finish sets the cache.
+            // The file read happens outside the lock, so two callers may both read it; the first
+            // one to finish, or a save meanwhile, sets the cache.
             if (_cached is not null) return _cached;
         }
         local = File.Exists(_path)
             ? JsonSerializer.Deserialize<AppSettings>(File.ReadAllText(_path)) ?? new AppSettings()
             : new AppSettings();
 
-        lock (_lock) { _cached = local; }
+        lock (_lock) { local = _cached ??= local; }
         return await Task.FromResult(local);
     }
 

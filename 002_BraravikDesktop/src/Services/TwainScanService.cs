@@ -40,9 +40,10 @@ namespace Braravik.Desktop.Services
             }
 
 
+            Twain32? twain = null;
             try
             {
-                Twain32 twain = CreateTwain(isTwain2Enable: false);
+                twain = CreateTwain(isTwain2Enable: false);
 
 
                 // MainWindow belongs to the UI thread, so its handle is read through the
@@ -77,6 +78,9 @@ namespace Braravik.Desktop.Services
             }
             catch
             {
+                // A failed pick still closes the driver manager and releases the scanner object.
+                try { twain?.CloseDSM(); } catch { }
+                twain?.Dispose();
                 return Task.FromResult(false);
             }
         }
@@ -240,6 +244,10 @@ namespace Braravik.Desktop.Services
             }
             catch
             {
+                // A setup failure comes before the cleanup continuation, so it closes here.
+                try { twain.CloseDataSource(); } catch { }
+                try { twain.CloseDSM(); } catch { }
+                twain.Dispose();
                 tcs.TrySetResult(Array.Empty<string>());
             }
 

@@ -91,6 +91,8 @@ namespace Braravik.Desktop.Views
                 // Create environment with user data folder
                 var environment = await Microsoft.Web.WebView2.Core.CoreWebView2Environment.CreateAsync(null, userDataFolder);
 
+                // A control from an earlier Loaded is released before it is replaced.
+                AzureWebView?.Dispose();
                 AzureWebView = new Microsoft.Web.WebView2.Wpf.WebView2CompositionControl();
 
                 AzureWebView.NavigationStarting += AzureWebView_NavigationStarting;

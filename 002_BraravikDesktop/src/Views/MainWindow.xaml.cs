@@ -329,19 +329,22 @@ private void OnTabChanged(object sender, SelectionChangedEventArgs e)
         // If maximised, restore and reposition so cursor stays on the title bar
         if (WindowState == WindowState.Maximized)
         {
-            var cursorX  = PointToScreen(e.GetPosition(this)).X;
+            // The cursor and the work area come in device pixels; Left, Top, Width and Height take
+            // device-independent units, so both are divided by the display's scale.
+            var dpi      = System.Windows.Media.VisualTreeHelper.GetDpi(this);
+            var cursorX  = PointToScreen(e.GetPosition(this)).X / dpi.DpiScaleX;
             var bounds   = System.Windows.Forms.Screen.FromHandle(
                                new System.Windows.Interop.WindowInteropHelper(this).Handle
                            ).WorkingArea;
 
             // The restored window takes 80% of the work area. On a 1920x1040 area that is
             // 1536x832, centred horizontally on the cursor but not pushed left of the screen edge.
-            var restW   = bounds.Width  * 0.8;
-            var restH   = bounds.Height * 0.8;
-            var newLeft = Math.Max(bounds.Left, cursorX - restW / 2);
+            var restW   = bounds.Width  / dpi.DpiScaleX * 0.8;
+            var restH   = bounds.Height / dpi.DpiScaleY * 0.8;
+            var newLeft = Math.Max(bounds.Left / dpi.DpiScaleX, cursorX - restW / 2);
             // The window is placed a sixth of the leftover height below the top. For example,
-            // (1040 - 832) / 6 ≈ 35 pixels.
-            var newTop  = bounds.Top  + (bounds.Height - restH) / 6;
+            // (1040 - 832) / 6 ≈ 35 units.
+            var newTop  = bounds.Top / dpi.DpiScaleY + (bounds.Height / dpi.DpiScaleY - restH) / 6;
 
             // The window is set to Normal before the bounds are assigned, because Left, Top, Width
             // and Height set while maximised apply only to the restore bounds.
