@@ -37,9 +37,9 @@ namespace Braravik.Tests
             File.Delete(WatchersFile);
         }
 
-        private async Task<(AutomationTabViewModel Tab, UploadTabViewModel Upload, WatcherService Watcher)> TabAsync()
+        private async Task<(AutomationTabViewModel Tab, UploadTabViewModel Upload, WatcherService Watcher)> TabAsync(Client? client = null)
         {
-            var client = await StandIn.SignedInAsync(StandIn.UserEmail, StandIn.UserPassword);
+            client ??= await StandIn.SignedInAsync(StandIn.UserEmail, StandIn.UserPassword);
             var upload = new UploadTabViewModel();
             var watcher = new WatcherService(client.Upload, upload);
             _watchers.Add(watcher);
@@ -189,6 +189,27 @@ namespace Braravik.Tests
             Assert.Equal("ACME", back.AnswersRaw["Customer"]);
             Assert.True(await StandIn.WaitForAsync(() => next.Questions.Count == 2));
             Assert.Equal("ACME", next.Questions[0].DefaultValue);
+        }
+
+        [Fact]
+        public async Task Saved_rules_still_start_when_the_templates_cannot_be_fetched()
+        {
+            var (tab, _, watcher) = await TabAsync();
+            tab.AddAutomationRule();
+            tab.SelectedAutomationRule!.FolderPath = _folder;
+            tab.SelectedAutomationRule.AutoUpload = false;
+            await tab.SaveAndStartSelectedAutomationAsync();
+            watcher.Dispose();
+            var offline = new Client(new HttpClient(new SocketsHttpHandler { ConnectCallback = (_, _) => throw new HttpRequestException("offline") }));
+            var tokens = (await StandIn.Join().Api.LoginAsync(StandIn.UserEmail, StandIn.UserPassword))!;
+            tokens.ExpiresAt = DateTimeOffset.Now.AddMinutes(10);
+            await offline.Auth.SetTokensAsync(tokens);
+
+            var (next, upload, _) = await TabAsync(offline);
+
+            Assert.Single(next.AutomationRules);
+            var arrived = StandIn.WriteFile(_folder, "arrived.pdf", "new");
+            Assert.True(await StandIn.WaitForAsync(() => { lock (upload.Added) return upload.Added.Contains(arrived); }));
         }
     }
 }

@@ -71,8 +71,16 @@ namespace Braravik.Desktop.ViewModels
         {
             var kept = AutomationRules.Select(r => (Rule: r, Template: r.SelectedTemplate)).ToList();
             Templates.Clear();
-            foreach (var t in await _templateService.GetTemplatesAsync())
-                Templates.Add(t);
+            try
+            {
+                foreach (var t in await _templateService.GetTemplatesAsync())
+                    Templates.Add(t);
+            }
+            catch (Exception ex)
+            {
+                // With the service out of reach, the rules keep their own templates and still load.
+                StatusMessage = "Failed to load templates: " + ex.Message;
+            }
             foreach (var (rule, template) in kept)
                 rule.SelectedTemplate = ListedTemplate(template);
         }
