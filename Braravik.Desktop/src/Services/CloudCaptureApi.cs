@@ -27,7 +27,7 @@ public class CloudCaptureApi : ICloudCaptureApi
     /// <summary>
     /// Path segment inserted into every workflow route, e.g. "api/workflow/Windows/AllTemplates".
     /// </summary>
-    private static string? type = "Windows";
+    private static string? _clientType = "Windows";
     private readonly ITokenStore _tokenStore;
 
     /// <summary>
@@ -110,8 +110,8 @@ public class CloudCaptureApi : ICloudCaptureApi
     {
         if (string.IsNullOrWhiteSpace(sessionId))
             return null;
-        var postData = $"api/auth/public/redeem?Session={sessionId}";
-        using var response = await _http.GetAsync(postData, ct);
+        var requestUri = $"api/auth/public/redeem?Session={sessionId}";
+        using var response = await _http.GetAsync(requestUri, ct);
         if (!response.IsSuccessStatusCode)
             return null;
 
@@ -163,7 +163,7 @@ public class CloudCaptureApi : ICloudCaptureApi
         await EnsureBaseUrlLoadedAsync(ct);
 
         var dto = new { ClientId = "88888888" };
-        var requestUri = $"{_baseUrl}api/workflow/{type}/AllTemplates";
+        var requestUri = $"{_baseUrl}api/workflow/{_clientType}/AllTemplates";
 
         using var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
@@ -188,7 +188,7 @@ public class CloudCaptureApi : ICloudCaptureApi
     {
         await EnsureBaseUrlLoadedAsync(ct);
         var dto = new { picklistId = picklistId };
-        var requestUri = $"{_baseUrl}api/workflow/{type}/AllPicklist";
+        var requestUri = $"{_baseUrl}api/workflow/{_clientType}/AllPicklist";
 
         using var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
@@ -217,19 +217,18 @@ public class CloudCaptureApi : ICloudCaptureApi
         await EnsureBaseUrlLoadedAsync(ct);
         if (!File.Exists(filePath))
             throw new FileNotFoundException("File not found.", filePath);
-        // Local named Guid shadows the type, hence the fully qualified System.Guid call.
-        var Guid = System.Guid.NewGuid().ToString();
-        // 1️⃣ Upload metadata first
+        var guid = Guid.NewGuid().ToString();
+        // Upload metadata first
         var metadata = new
         {
-            guid = Guid,
+            guid = guid,
             workflowId = templateId,
             fileName = Path.GetFileName(filePath),
             metadata = answers
         };
 
         using (var metadataRequest =
-               new HttpRequestMessage(HttpMethod.Post, _baseUrl + $"api/workflow/{type}/upload-metadata"))
+               new HttpRequestMessage(HttpMethod.Post, _baseUrl + $"api/workflow/{_clientType}/upload-metadata"))
         {
             metadataRequest.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
             // Serialized without _jsonOptions, so property names stay exactly as written in the
@@ -248,8 +247,8 @@ public class CloudCaptureApi : ICloudCaptureApi
             }
         }
 
-        // 2️⃣ Now upload the file itself
-        var Success = await UploadFileAsync(accessToken, templateId, templateName, Guid, filePath, ct);
+        // Now upload the file itself
+        var Success = await UploadFileAsync(accessToken, templateId, templateName, guid, filePath, ct);
         // Logged whether the file upload succeeded or failed. FileName holds the full local path.
         _uploadHistoryService.Add(new Models.UploadHistoryModel()
         {
@@ -291,7 +290,7 @@ public class CloudCaptureApi : ICloudCaptureApi
         fileContent.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
         form.Add(fileContent, "file", Path.GetFileName(filePath));
 
-        using var request = new HttpRequestMessage(HttpMethod.Post, _baseUrl + $"api/workflow/{type}/Upload")
+        using var request = new HttpRequestMessage(HttpMethod.Post, _baseUrl + $"api/workflow/{_clientType}/Upload")
         {
             Content = form
         };
@@ -310,7 +309,7 @@ public class CloudCaptureApi : ICloudCaptureApi
     public async Task<List<DocumentDownloadModel>?> GetDownloadListAsync(bool allUsers, string accessToken, CancellationToken ct = default)
     {
         await EnsureBaseUrlLoadedAsync(ct);
-        var requestUri = $"{_baseUrl}api/workflow/{type}/GetDownloadList";
+        var requestUri = $"{_baseUrl}api/workflow/{_clientType}/GetDownloadList";
 
         using var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
@@ -335,7 +334,7 @@ public class CloudCaptureApi : ICloudCaptureApi
         if (string.IsNullOrWhiteSpace(downloadPath))
             throw new ArgumentException("Download path cannot be empty.", nameof(downloadPath));
         Directory.CreateDirectory(downloadPath);
-        var requestUri = $"{_baseUrl}api/workflow/{type}/DownloadDocument";
+        var requestUri = $"{_baseUrl}api/workflow/{_clientType}/DownloadDocument";
         using var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
         request.Content = JsonContent.Create(document, options: _jsonOptions);
@@ -371,7 +370,7 @@ public class CloudCaptureApi : ICloudCaptureApi
         // Ensure the download directory exists
         Directory.CreateDirectory(downloadPath);
 
-        var requestUri = $"{_baseUrl}api/workflow/{type}/DownloadMultipleDocument";
+        var requestUri = $"{_baseUrl}api/workflow/{_clientType}/DownloadMultipleDocument";
         using var request = new HttpRequestMessage(HttpMethod.Post, requestUri);
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
         request.Content = JsonContent.Create(documents, options: _jsonOptions);

@@ -19,8 +19,8 @@ public class PicklistService : IPicklistService
     /// </summary>
     public async Task<IReadOnlyList<string>> GetItemsAsync(string picklistId, CancellationToken ct = default)
     {
-        var tokens = await GetAccessTokenAsync(ct);
-        return await _api.GetPickListItemAsync(picklistId,tokens, ct);
+        var accessToken = await GetAccessTokenAsync(ct);
+        return await _api.GetPickListItemAsync(picklistId,accessToken, ct);
     }
 
     /// <summary>

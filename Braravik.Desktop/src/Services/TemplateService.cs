@@ -16,8 +16,8 @@ public class TemplateService : ITemplateService
     }
     public async Task<IReadOnlyList<WorkFlowResponse>> GetTemplatesAsync(CancellationToken ct = default)
     {
-        var tokens = await GetAccessTokenAsync(ct);
-        var templates = await _api.GetTemplatesAsync(tokens,ct);
+        var accessToken = await GetAccessTokenAsync(ct);
+        var templates = await _api.GetTemplatesAsync(accessToken,ct);
         return templates;
     }
     /// <summary>

@@ -173,7 +173,7 @@ namespace Braravik.Desktop.ViewModels
         /// Only written here at declaration; downloads are tracked through _downloadedKeys.
         /// </summary>
         private HashSet<(string FileName, string TemplateName,
-            string AssignedNameWho)> _knownKeys = new();
+            string UserName)> _knownKeys = new();
 
         private bool _autoRefreshEnabled;
         public bool AutoRefreshEnabled

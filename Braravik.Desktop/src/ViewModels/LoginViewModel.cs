@@ -120,8 +120,8 @@ namespace Braravik.Desktop.ViewModels
                 var cred = await _credStore.LoadAsync();
                 if (cred != null)
                 {
-                    Email = cred.Value.Item1;
-                    Password = cred.Value.Item2;
+                    Email = cred.Value.email;
+                    Password = cred.Value.password;
                     RememberPassword = true;
                 }
             }

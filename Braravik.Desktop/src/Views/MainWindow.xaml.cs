@@ -217,12 +217,12 @@ private void OnTabChanged(object sender, SelectionChangedEventArgs e)
     {
         var settings = App.AppHost.Services
             .GetRequiredService<Services.ISettingsService>();
-        var vm = await settings.GetAsync();
-        RemoveAfterUploadCheckBox.IsChecked = vm.RemoveAfterUpload;
+        var appSettings = await settings.GetAsync();
+        RemoveAfterUploadCheckBox.IsChecked = appSettings.RemoveAfterUpload;
         // A null folder is shown as an empty box, which saving turns back into null.
-        DefaultFolderBox.Text = vm.DefaultDocumentFolder ?? string.Empty;
-        AutoDownloadCheckBox.IsChecked = vm.AutoDownload;
-        AutoDownloadFolder.Text = vm.DefaultDownloadFolder ?? string.Empty;
+        DefaultFolderBox.Text = appSettings.DefaultDocumentFolder ?? string.Empty;
+        AutoDownloadCheckBox.IsChecked = appSettings.AutoDownload;
+        AutoDownloadFolder.Text = appSettings.DefaultDownloadFolder ?? string.Empty;
 
         SettingsOverlay.Visibility = Visibility.Visible;
     }
@@ -233,16 +233,16 @@ private void OnTabChanged(object sender, SelectionChangedEventArgs e)
             .GetRequiredService<Services.ISettingsService>();
         // The current settings are loaded first so any fields this dialog doesn't show keep their
         // stored values.
-        var vm = await settings.GetAsync();
-        vm.RemoveAfterUpload = RemoveAfterUploadCheckBox.IsChecked ?? false;
+        var appSettings = await settings.GetAsync();
+        appSettings.RemoveAfterUpload = RemoveAfterUploadCheckBox.IsChecked ?? false;
         // Blank or whitespace-only folder text is saved as null rather than as an empty path.
-        vm.DefaultDocumentFolder = string.IsNullOrWhiteSpace(DefaultFolderBox.Text)
+        appSettings.DefaultDocumentFolder = string.IsNullOrWhiteSpace(DefaultFolderBox.Text)
             ? null : DefaultFolderBox.Text;
-        vm.AutoDownload = AutoDownloadCheckBox.IsChecked ?? false;
-        vm.DefaultDownloadFolder = string.IsNullOrWhiteSpace(AutoDownloadFolder.Text)
+        appSettings.AutoDownload = AutoDownloadCheckBox.IsChecked ?? false;
+        appSettings.DefaultDownloadFolder = string.IsNullOrWhiteSpace(AutoDownloadFolder.Text)
             ? null
             : AutoDownloadFolder.Text;
-        await settings.SaveAsync(vm);
+        await settings.SaveAsync(appSettings);
         SettingsOverlay.Visibility = Visibility.Collapsed;
     }
 
@@ -471,12 +471,12 @@ private void OnTabChanged(object sender, SelectionChangedEventArgs e)
 
             // Use the work area (excludes taskbar) for maximised bounds
             var work    = info.rcWork;
-            var monitor2 = info.rcMonitor;
+            var monitorArea = info.rcMonitor;
 
             // The max position is relative to the monitor origin. For example, a work area
             // starting at 0,40 on a monitor at 0,0 gives 0,40.
-            mmi.ptMaxPosition.X = Math.Abs(work.Left - monitor2.Left);
-            mmi.ptMaxPosition.Y = Math.Abs(work.Top  - monitor2.Top);
+            mmi.ptMaxPosition.X = Math.Abs(work.Left - monitorArea.Left);
+            mmi.ptMaxPosition.Y = Math.Abs(work.Top  - monitorArea.Top);
             // A work area from 0,40 to 1920,1080 gives a maximised size of 1920 by 1040.
             mmi.ptMaxSize.X     = Math.Abs(work.Right  - work.Left);
             mmi.ptMaxSize.Y     = Math.Abs(work.Bottom - work.Top);
@@ -486,7 +486,7 @@ private void OnTabChanged(object sender, SelectionChangedEventArgs e)
         // from that memory and not from the managed copy.
         Marshal.StructureToPtr(mmi, lParam, true);
     }
-    private void OnBrowseFolder2(object sender, RoutedEventArgs e)
+    private void OnBrowseDownloadFolder(object sender, RoutedEventArgs e)
     {
         var dlg = new System.Windows.Forms.FolderBrowserDialog
         {
