@@ -14,7 +14,7 @@ public partial class AutomationTabView : System.Windows.Controls.UserControl
         DataContext = App.AppHost.Services.GetRequiredService<AutomationTabViewModel>();
     }
 
-    /* جدید-۱ – افزودن قانون جدید */
+    /* افزودن قانون جدید */
     private void OnAddRule(object sender, System.Windows.RoutedEventArgs e) {
         // The handlers check the DataContext type because it can be replaced after construction,
         // and a mismatch just makes the click do nothing.
@@ -22,7 +22,7 @@ public partial class AutomationTabView : System.Windows.Controls.UserControl
             vm.AddAutomationRule();
     }
     
-    /* جدید-۲ – حذف قانون انتخاب – شده */
+    /* حذف قانون انتخاب‌شده */
     private void OnRemoveRule(object sender, System.Windows.RoutedEventArgs e) {
         if (DataContext is AutomationTabViewModel vm)
             vm.RemoveSelectedAutomationRuleAsync();
@@ -64,8 +64,8 @@ public partial class AutomationTabView : System.Windows.Controls.UserControl
         // Rules are reloaded only after the templates have finished loading, never at the same
         // time.
         if (DataContext is AutomationTabViewModel vm) {
-            await vm?.LoadTemplatesAsync();
-            await vm?.LoadAutomationRulesAsync();
+            await vm.LoadTemplatesAsync();
+            await vm.LoadAutomationRulesAsync();
         }
     }
 
