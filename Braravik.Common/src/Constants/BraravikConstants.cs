@@ -29,18 +29,14 @@ namespace Braravik.Common.Constants
 
             if (!string.IsNullOrEmpty(globalPath))
             {
-                var DocumentStoreFolderPath = Path.Combine(globalPath, DocumentStoreFolder);
                 // With PR_STORAGE empty, this folder and the other two stay relative names.
-                DocumentStoreFolder = DocumentStoreFolderPath;
+                DocumentStoreFolder = Path.Combine(globalPath, DocumentStoreFolder);
 
-                var DocumentToDownloadPath = Path.Combine(globalPath, DocumentToDownload);
-                DocumentToDownload = DocumentToDownloadPath;
+                DocumentToDownload = Path.Combine(globalPath, DocumentToDownload);
 
-                var TempFolderPath = Path.Combine(globalPath, TempFolder);
-                TempFolder = TempFolderPath;
+                TempFolder = Path.Combine(globalPath, TempFolder);
 
-                var TokenCachePath = Path.Combine(globalPath, TokenCache);
-                TokenCache = TokenCachePath;
+                TokenCache = Path.Combine(globalPath, TokenCache);
             }
             else
             {

@@ -111,7 +111,7 @@ public class AuthService : IAuthService
         var token = handler.ReadJwtToken(jwtToken);
         var role = token.Claims
         .FirstOrDefault(c => c.Type ==
-            "http://schemas.microsoft.com/ws/2008/06/identity/claims/role")?.Value ?? "User";
+            ClaimTypes.Role)?.Value ?? "User";
         
         // A missing role claim defaults to "User"; only the exact value "User" sets IsUser, so
         // "Admin" gives false.

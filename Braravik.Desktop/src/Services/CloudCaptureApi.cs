@@ -177,8 +177,7 @@ public class CloudCaptureApi : ICloudCaptureApi
             return Array.Empty<WorkFlowResponse>();
         }
 
-        var result = await response.Content.ReadFromJsonAsync<List<WorkFlowResponse>>(_jsonOptions, ct);
-        return result;
+        return await response.Content.ReadFromJsonAsync<List<WorkFlowResponse>>(_jsonOptions, ct);
     }
 
     /// <summary>
@@ -202,8 +201,7 @@ public class CloudCaptureApi : ICloudCaptureApi
             return Array.Empty<string>();
         }
 
-        var result = await response.Content.ReadFromJsonAsync<List<string>>(_jsonOptions, ct);
-        return result;
+        return await response.Content.ReadFromJsonAsync<List<string>>(_jsonOptions, ct);
     }
 
 
@@ -241,7 +239,6 @@ public class CloudCaptureApi : ICloudCaptureApi
             {
                 if (!metadataResponse.IsSuccessStatusCode)
                 {
-                    var error = await metadataResponse.Content.ReadAsStringAsync(ct);
                     return false;
                 }
             }
@@ -250,7 +247,7 @@ public class CloudCaptureApi : ICloudCaptureApi
         // Now upload the file itself
         var Success = await UploadFileAsync(accessToken, templateId, templateName, guid, filePath, ct);
         // Logged whether the file upload succeeded or failed. FileName holds the full local path.
-        _uploadHistoryService.Add(new Models.UploadHistoryModel()
+        _uploadHistoryService.Add(new UploadHistoryModel()
         {
             FileName = filePath,
             IsAutomatic = false,
@@ -299,7 +296,6 @@ public class CloudCaptureApi : ICloudCaptureApi
         using var response = await _http.SendAsync(request, ct);
         if (!response.IsSuccessStatusCode)
         {
-            var error = await response.Content.ReadAsStringAsync(ct);
             return false;
         }
 
@@ -324,8 +320,7 @@ public class CloudCaptureApi : ICloudCaptureApi
             return null;
         }
 
-        var result = await response.Content.ReadFromJsonAsync<List<DocumentDownloadModel>>(_jsonOptions, ct);
-        return result;
+        return await response.Content.ReadFromJsonAsync<List<DocumentDownloadModel>>(_jsonOptions, ct);
     }
 
     public async Task<bool> DownloadDocumentAsync(string accessToken, DocumentDownloadModel document, string downloadPath, CancellationToken ct = default)

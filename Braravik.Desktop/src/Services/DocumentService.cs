@@ -21,7 +21,6 @@ public class DocumentService : IDocumentService
         var tokens = await _auth.GetTokensAsync();
         if (tokens == null)
             return null;
-         var result = await _api.GetDownloadListAsync(allUser, tokens.Token);
-        return result;
+        return await _api.GetDownloadListAsync(allUser, tokens.Token);
     }
 }

@@ -17,8 +17,7 @@ public class TemplateService : ITemplateService
     public async Task<IReadOnlyList<WorkFlowResponse>> GetTemplatesAsync(CancellationToken ct = default)
     {
         var accessToken = await GetAccessTokenAsync(ct);
-        var templates = await _api.GetTemplatesAsync(accessToken,ct);
-        return templates;
+        return await _api.GetTemplatesAsync(accessToken,ct);
     }
     /// <summary>
     /// Always returns null after fetching tokens.

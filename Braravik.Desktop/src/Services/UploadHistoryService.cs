@@ -56,7 +56,7 @@ namespace Braravik.Desktop.Services
             cmd.Parameters.AddWithValue("$Status", item.Status);
             // Message is stored as empty text, not NULL. GetAll reads every column with GetString,
             // which fails on NULL.
-            cmd.Parameters.AddWithValue("$Message", (object?)item.Message ?? "");
+            cmd.Parameters.AddWithValue("$Message", item.Message ?? "");
             cmd.Parameters.AddWithValue("$IsAutomatic", item.IsAutomatic ? 1 : 0);
 
             cmd.ExecuteNonQuery();

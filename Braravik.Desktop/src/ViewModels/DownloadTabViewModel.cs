@@ -344,8 +344,7 @@ namespace Braravik.Desktop.ViewModels
         /// </summary>
         private async Task RefreshIfChangedAsync()
         {
-            var docsSource = await _documentService.GetAvailableDocumentsAsync(AllUsers);
-            var docs = docsSource;
+            var docs = await _documentService.GetAvailableDocumentsAsync(AllUsers);
 
             var newDocs = new List<DocumentDownloadModel>();
             foreach (var d in docs)

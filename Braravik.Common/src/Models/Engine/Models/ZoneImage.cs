@@ -37,8 +37,7 @@ namespace Braravik.Common.Models.Engine.Models
                 // e.g. original 2000 wide and raster 1000 gives ratio 2, so ZoneX 300 becomes
                 // CropX 150; Convert.ToInt32 rounds half to even.
                 double ratio = OriginalImageWidth / RasterWidth;
-                int result = Convert.ToInt32(ZoneX / ratio);
-                return result;
+                return Convert.ToInt32(ZoneX / ratio);
             }
         }
 
@@ -47,8 +46,7 @@ namespace Braravik.Common.Models.Engine.Models
             get
             {
                 double ratio = OriginalImageHeight / RasterHeight;
-                int result = Convert.ToInt32(ZoneY / ratio);
-                return result;
+                return Convert.ToInt32(ZoneY / ratio);
             }
         }
 
@@ -57,8 +55,7 @@ namespace Braravik.Common.Models.Engine.Models
             get
             {
                 double ratio = OriginalImageWidth / RasterWidth;
-                int result = Convert.ToInt32(ZoneWidth / ratio);
-                return result;
+                return Convert.ToInt32(ZoneWidth / ratio);
             }
         }
 
@@ -67,8 +64,7 @@ namespace Braravik.Common.Models.Engine.Models
             get
             {
                 double ratio = OriginalImageHeight / RasterHeight;
-                int result = Convert.ToInt32(ZoneHeight / ratio);
-                return result;
+                return Convert.ToInt32(ZoneHeight / ratio);
             }
         }
     }
